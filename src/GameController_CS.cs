@@ -169,7 +169,7 @@ public class GameController_CS : MonoBehaviour {
 				if (timerCounter <= 0) {
 					timerCounter = 0;
 					AudioSource.PlayClipAtPoint (clipPlugBad, transform.position);
-					Invoke ("PlayerClipWrong", 0.1f);
+					Invoke ("PlayClipWrong", 0.1f);
 					Lost ();
 				} else {
 
@@ -314,7 +314,7 @@ public class GameController_CS : MonoBehaviour {
 		AudioSource.PlayClipAtPoint (clipRight, transform.position);
 	}
 
-	void PlayerClipWrong(){
+	void PlayClipWrong(){
 		AudioSource.PlayClipAtPoint (clipTimeElapsed, transform.position);
 
 	}
@@ -360,7 +360,7 @@ public class GameController_CS : MonoBehaviour {
 
 	void InsertedOff(){
 		AudioSource.PlayClipAtPoint (clipPlugBad, transform.position);
-		Invoke ("PlayerClipWrong", 0.1f);
+		Invoke ("PlayClipWrong", 0.1f);
 
 		if (!lost) {
 			// Only the very first wrong insert ever (saved across runs) plays the swipe tutorial;
