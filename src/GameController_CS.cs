@@ -101,8 +101,8 @@ public class GameController_CS : MonoBehaviour {
 		}
 		// A missing key reads as 0, so a fresh install counts as a first start; nothing shown here
 		// ever writes "firstStart".
-		int iFS = PlayerPrefs.GetInt ("firstStart");
-		if (iFS == 0) {
+		int iFirstStart = PlayerPrefs.GetInt ("firstStart");
+		if (iFirstStart == 0) {
 			firstStart = true;
 		} else {
 			firstStart = false;
