@@ -246,7 +246,7 @@ public class GameController_CS : MonoBehaviour {
 					tutorialStuff.SetActive (false);
 					toPlay = true;
 					usbAnimation.RotateL ();
-					AudioSource.PlayClipAtPoint (clipRotate, transform.transform.position);
+					AudioSource.PlayClipAtPoint (clipRotate, transform.position);
 				} else {
 
 				}
