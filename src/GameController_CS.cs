@@ -99,8 +99,8 @@ public class GameController_CS : MonoBehaviour {
 		} else {
 			notFirstLost = false;
 		}
-		// A missing key reads as 0, so a fresh install counts as a first start; nothing shown here
-		// ever writes "firstStart".
+		// A missing key reads as 0, so a fresh install counts as a first start; nothing ever writes
+		// "firstStart".
 		int iFirstStart = PlayerPrefs.GetInt ("firstStart");
 		if (iFirstStart == 0) {
 			firstStart = true;
@@ -391,8 +391,7 @@ public class GameController_CS : MonoBehaviour {
 		gameCamera.backgroundColor = lostColor;
 		scoreText.text = "LOST!";
 		scoreText.color = Color.red;
-		// Timed chain: arrow at 0.6 s, hand at 1.6 s, demo rotation at 2.1 s, end and Lost at 3.1
-		// s.
+		// Timed chain: arrow at 0.6 s, hand at 1.6 s, demo rotation at 2.1 s, end and Lost at 3.1 s.
 		Invoke ("SwipeTutorial_0", 0.6f);
 	}
 
